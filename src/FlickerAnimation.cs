@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class FlickerAnimation : MonoBehaviour
+{
+    public abstract void RunAnimation();
+}

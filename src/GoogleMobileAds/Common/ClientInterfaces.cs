@@ -1,0 +1,50 @@
+using System;
+using System.Collections.Generic;
+using GoogleMobileAds.Api;
+
+namespace GoogleMobileAds.Common
+{
+    public interface IAdLoaderClient
+    {
+        event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+        event EventHandler<CustomNativeEventArgs> OnCustomNativeTemplateAdLoaded;
+
+        void LoadAd(AdRequest request);
+    }
+
+    public interface IBannerClient
+    {
+        event EventHandler<EventArgs> OnAdLoaded;
+        event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+        event EventHandler<EventArgs> OnAdOpening;
+        event EventHandler<EventArgs> OnAdClosed;
+        event EventHandler<EventArgs> OnAdLeavingApplication;
+
+        void CreateBannerView(string adUnitId, AdSize adSize, AdPosition position);
+
+        void CreateBannerView(string adUnitId, AdSize adSize, int x, int y);
+
+        void LoadAd(AdRequest request);
+
+        void ShowBannerView();
+
+        void HideBannerView();
+
+        void DestroyBannerView();
+    }
+
+    public interface ICustomNativeTemplateClient
+    {
+        string GetTemplateId();
+
+        byte[] GetImageByteArray(string key);
+
+        List<string> GetAvailableAssetNames();
+
+        string GetText(string key);
+
+        void PerformClick(string assetName);
+
+        void RecordImpression();
+    }
+}
