@@ -374,7 +374,7 @@ public class Player : MonoBehaviour {
 				PlayerPreferences.pp.maxDataCollected = PlayerPreferences.pp.dataCollected;
 				Debug.Log("Post score: " + PlayerPreferences.pp.maxDataCollected);
 				#if UNITY_ANDROID
-				Social.ReportScore (PlayerPreferences.pp.maxDataCollected, "LEADERBOARD_ID_PLACEHOLDER", (bool success) => {});
+				Social.ReportScore (PlayerPreferences.pp.maxDataCollected, "LEADERBOARD_ID", (bool success) => {});
 				#endif
 			}
 
