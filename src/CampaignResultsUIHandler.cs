@@ -88,9 +88,9 @@ public class CampaignResultsUIHandler : MonoBehaviour
 			SetText();
 			SetValues();
 		}
-		if(PlayerPreferences.pp.upgrades[(int)UpgradeType.rootkit] > 0 && PlayerPreferences.pp.lastMissionSucceeded) {
-			int maxUp = CampaignData.maxUpgrades[(int)UpgradeType.rootkit];
-			int upgr = PlayerPreferences.pp.upgrades[(int)UpgradeType.rootkit];
+		if(PlayerPreferences.pp.upgrades[(int)E_UpgradeType.DataMultiplier] > 0 && PlayerPreferences.pp.lastMissionSucceeded) {
+			int maxUp = CampaignData.maxUpgrades[(int)E_UpgradeType.DataMultiplier];
+			int upgr = PlayerPreferences.pp.upgrades[(int)E_UpgradeType.DataMultiplier];
 			// Shows rootkit progress as a rounded percentage, for example 3 of 5 upgrades gives
 			// 60%.
 			rootKitUI.transform.GetChild(0).GetComponent<Text>().text = Mathf.Round(((float)upgr / (float)maxUp) * 100f) + "%";
@@ -109,12 +109,12 @@ public class CampaignResultsUIHandler : MonoBehaviour
 
 	private void IsInTutorialMode() {
 
-		// Until the first mission succeeds, the generated mission list is replaced by one Attack
+		// Until the first mission succeeds, the generated mission list is replaced by one SMS
 		// mission at difficulty 3 and saved.
 		if(PlayerPreferences.pp.missionsSuccessful == 0) {
 			// Overwrite data if in TutorialMode
 			int[] gmd = new int [] { 3 };    
-			int[] gmt = new int [] { (int)CampaignType.Attack };  
+			int[] gmt = new int [] { (int)E_MissionType.SMS };  
 			PlayerPreferences.pp.generatedMissionDifficulties = gmd;
 			PlayerPreferences.pp.generatedMissionTypes = gmt;
 			PlayerPreferences.pp.SaveData();
@@ -195,12 +195,12 @@ public class CampaignResultsUIHandler : MonoBehaviour
 						ShowChatBubbleReply(LanguageManager.Instance.GetText("CR_FTP_LOST"));
 						health.StopRunningCoroutine();
 						health.GainHealth();
-					} else if(PlayerPreferences.pp.themes[(int)ThemeScheme.Darcula]) {
+					} else if(PlayerPreferences.pp.themes[(int)E_Theme.Orange]) {
 						ShowChatBubbleReply(GetLooseLine());
 					} else {
 						ShowChatBubbleReply(LanguageManager.Instance.GetText("CR_LOST"));
 					}
-				} else if(PlayerPreferences.pp.upgradeType != UpgradeType.undefined) {
+				} else if(PlayerPreferences.pp.upgradeType != E_Upgrade.None) {
 					// Upgrade possible
 					ShowChatBubbleReply(LanguageManager.Instance.GetText("CR_UPGRADE2"));
 				} else {
@@ -214,7 +214,7 @@ public class CampaignResultsUIHandler : MonoBehaviour
 					button.enabled = false;
 					// End mission, continue to next mission
 					
-					if(PlayerPreferences.pp.upgradeType != UpgradeType.undefined) {
+					if(PlayerPreferences.pp.upgradeType != E_Upgrade.None) {
 						SceneManager.LoadScene("Menu_Upgrade");
 					} else if(PlayerPreferences.pp.runConversation) {
 						SceneManager.LoadScene("Chat");
@@ -230,7 +230,7 @@ public class CampaignResultsUIHandler : MonoBehaviour
 
 	private void LoadNextScene() {
 		button.enabled = false;
-		if(PlayerPreferences.pp.upgradeType != UpgradeType.undefined) {
+		if(PlayerPreferences.pp.upgradeType != E_Upgrade.None) {
 			SceneManager.LoadScene("Menu_Upgrade");
 		} else if(PlayerPreferences.pp.runConversation) {
 			SceneManager.LoadScene("Chat");
