@@ -9,11 +9,11 @@ public static class MenuMainScene {
 	static Sprite Art(string path) => Resources.Load<Sprite>("Themes/Shared/UI/" + path);
 
 	// A row UpdateColors reads: its child 0 and child 1 are Images.
-	static void Row(string name, Transform panel, params string[] keys) {
+	static void Row(string name, Transform panel, string key) {
 		Transform row = Build.Go(name, panel).transform;
 		Build.Image("Left", row);
 		Build.Image("Right", row);
-		foreach (string key in keys) Build.Text(key, row, key);
+		Build.Text(key, row, key);
 	}
 
 	public static void Create() {
@@ -23,8 +23,7 @@ public static class MenuMainScene {
 		mm.clickBlock = Build.Image("ClickBlock", root).gameObject;            // child 1
 
 		IntroAnim intro = Build.Add<IntroAnim>("Intro", root);                 // child 2: the intro
-		CanvasGroup introGroup = intro.gameObject.AddComponent<CanvasGroup>();
-		introGroup.blocksRaycasts = false;
+		intro.gameObject.AddComponent<CanvasGroup>();
 		intro.mmuih = mm;
 		intro.breacherLogo = Build.Image("Logo", intro.transform);
 		FlickerItem logoFlick = intro.breacherLogo.gameObject.AddComponent<FlickerItem>();
