@@ -48,7 +48,7 @@ public class MenuTests {
 		MainMenuUIHandler mm = Engine.Find<MainMenuUIHandler>();
 		Assert.Contains("Banner ad shown", shown);
 		Assert.False(mm.clickBlock.activeSelf);
-		Assert.Equal(Color.white, mm.transform.GetChild(2).GetComponent<IntroAnim>().breacherLogo.color);
+		Assert.Equal(pp.themeColor, mm.transform.GetChild(2).GetComponent<IntroAnim>().achiev.color);   // faded in by the intro
 		Assert.Equal(Text("CM_ACHIEV_RANK1"), mm.rankText.text);
 		Assert.Equal("Free version", mm.versionText.text);
 		Assert.True(mm.exitHelp.activeSelf);
