@@ -734,6 +734,7 @@ public class MainMenuUIHandler : MonoBehaviour {
 			resetMenu.alpha = 0;
 			resetMenu.blocksRaycasts = false;
 			curPanelSelected = null;
+			ReturnToDefaultMenu();
 			clickBlock.SetActive(true);
 			StartAnimation();
 		}

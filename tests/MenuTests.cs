@@ -127,7 +127,7 @@ public class MenuTests {
 		mm.ResetYesNo(true);
 		Assert.True(mm.clickBlock.activeSelf);
 		Engine.Run(4f);
-		Assert.Equal((0, 0f, false), (pp.missionsTotal, mm.resetMenu.alpha, mm.clickBlock.activeSelf));
+		Assert.Equal((0, 0f, 1f, false), (pp.missionsTotal, mm.resetMenu.alpha, mm.buttonsCG.alpha, mm.clickBlock.activeSelf));
 	}
 
 	[Fact]
