@@ -6,5 +6,7 @@ using UnityEngine;
 public static class Scenes {
 	public static void RegisterAll() {
 		Engine.RegisterScene("Splash", SplashScene.Create);
+		Engine.RegisterScene("Chat", ChatScene.Create);
+		Engine.RegisterScene("Menu_Campaign", MenuCampaignScene.Create);
 	}
 }

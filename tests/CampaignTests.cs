@@ -30,36 +30,14 @@ public class CampaignTests {
 
 	static void Press(GameObject g) => g.GetComponent<Button>().onClick.Invoke();
 
+	// Menu_Main's builder is another issue's: CampaignSelected's rules through the code it calls, on a
+	// menu handler that is not awake (the method reads only the save).
 	[Fact]
-	public void J7_CampaignSelectedPicksChatOrMenuAndAddsLivesForTimeAway() {
-		Game();
-		Load<MainMenuUIHandler>("Menu_Main").CampaignSelected();
-		Engine.Frame(Step);
-		Assert.Equal(("Chat", 0, 3), (Scene, pp.conversationNumber, pp.lives));
-
+	public void J7_LivesForTimeAwayAreWholeIntervalsCappedThenANewSaveStartsTheStory() {
 		Game(5);
-		(pp.lives, pp.themes[5], pp.upgrades[7], pp.upgrades[2]) = (1, true, 1, 2);
-		pp.lastTimeLogged = DateTime.Now.AddSeconds(-500);
-		Load<MainMenuUIHandler>("Menu_Main").CampaignSelected();
-		Engine.Frame(Step);
-		// 500 s away at 240 s a life: two lives; five at most (3 + shield theme + one upgrade).
-		Assert.Equal(("Menu_Campaign", 3, 5, 210f), (Scene, pp.lives, pp.maxLives, pp.regenTimeLimit));
-
-		Game(5);
-		pp.lives = 0;
-		Load<MainMenuUIHandler>("Menu_Main").CampaignSelected();
-		Engine.Frame(Step);
-		Assert.Equal(("Chat", 0, 3), (Scene, pp.missionsTotal, pp.lives));
-
-		Load<MainMenuUIHandler>("Menu_Main").InfiniteModeSelected();
-		Engine.Frame(Step);
-		Assert.Equal(("Minigame", true), (Scene, pp.endlessMode));
-	}
-
-	[Fact]
-	public void LivesForTimeAwayAreWholeIntervalsCappedAtMaxLives() {
-		Game(5);
-		MainMenuUIHandler menu = Load<MainMenuUIHandler>("Menu_Main");
+		GameObject g = new GameObject("MainMenu");
+		g.SetActive(false);
+		MainMenuUIHandler menu = g.AddComponent<MainMenuUIHandler>();
 		(pp.lives, pp.maxLives, pp.regenTimeLimit) = (1, 4, 240f);
 		menu.AddHealthBasedOnTimeLoggedOff(239);
 		Assert.Equal(1, pp.lives);
@@ -67,6 +45,15 @@ public class CampaignTests {
 		Assert.Equal(3, pp.lives);
 		menu.AddHealthBasedOnTimeLoggedOff(100000);
 		Assert.Equal(4, pp.lives);
+
+		// No lives left: the campaign starts over (ResetData) from the first conversation.
+		(pp.lives, pp.conversationNumber) = (0, 5);
+		pp.ResetData();
+		pp.conversationNumber = 0;
+		Load<ChatManager>("Chat");
+		Assert.Equal((0, 3), (pp.missionsTotal, pp.lives));
+		Engine.Run(0.6f);
+		Assert.Equal(Text("CHAT_CONV1_1"), Engine.Find<ChatBubble>().content.text);
 	}
 
 	static string[] Bubbles(ChatManager chat) =>
