@@ -12,7 +12,7 @@ public static class MenuCampaignScene {
 		// Made before the handler so their Start runs first: the handler's Start reads the shields.
 		HealthHandler health = Build.Add<HealthHandler>("Health", root);
 		health.gameObject.AddComponent<RectTransform>();
-		health.lives = new Image[0];
+		health.lives = new Image[0]; // as Unity leaves a serialized array: empty until Start fills it
 		health.sheildGrey = new Sprite { name = "ShieldGrey" };
 		health.shield = new Sprite { name = "Shield" };
 		health.healthItem = Engine.Prefab(Build.Image("ShieldItem", null).gameObject);
