@@ -7,5 +7,7 @@ public static class Scenes {
 	public static void RegisterAll() {
 		Engine.RegisterScene("Splash", SplashScene.Create);
 		Engine.RegisterScene("Menu_Main", MenuMainScene.Create);
+		Engine.RegisterScene("Chat", ChatScene.Create);
+		Engine.RegisterScene("Menu_Campaign", MenuCampaignScene.Create);
 	}
 }
