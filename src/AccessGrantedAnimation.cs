@@ -27,6 +27,7 @@ public class AccessGrantedAnimation : MonoBehaviour {
 	}
 	
 	public void StartAnim () {
+		StartCoroutine(ShowText());
 	}
 
 	/// <summary>

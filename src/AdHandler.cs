@@ -117,8 +117,8 @@ public class AdHandler : MonoBehaviour
 	//EVENT HANDLERS
 	public void HandleRewardBasedVideoRewarded(object sender, Reward args) {
 		
-		// The reward goes to whichever of the two health-granting menus is active. In any other
-		// scene it is dropped.
+		// The reward goes to whichever of the two health-granting menus is active, or in Minigame
+		// starts the endless run's second attempt. In any other scene it is dropped.
 		string activeScene = SceneManager.GetActiveScene().name;
 
 		if(activeScene == "Menu_Results")
@@ -128,6 +128,11 @@ public class AdHandler : MonoBehaviour
 		else if(activeScene == "Menu_Campaign")
 		{
 			CampaignMenuUIHandler.uiHandle.GainHealthImed();
+		}
+		else if(activeScene == "Minigame")
+		{
+			PlayerPreferences.pp.isEndlessFirstAttempt = false;
+			SceneManager.LoadScene("Minigame");
 		}
 	}
 	public void HandleOnCloseVideo(object sender, EventArgs args){

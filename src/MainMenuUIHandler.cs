@@ -321,6 +321,7 @@ public class MainMenuUIHandler : MonoBehaviour {
 	{
 		AudioHandler.ah.PlaySound(E_SoundType.Mobile);
 		PlayerPreferences.pp.endlessMode = true;
+		PlayerPreferences.pp.isEndlessFirstAttempt = true;
 		SceneManager.LoadScene("Minigame");
 	}
 	

@@ -276,6 +276,7 @@ public class Player : MonoBehaviour {
 	}
 
 	public void EndlessModeWatchAnAd(){
+		AdHandler.ah.GainHealthAd();
 	}
 
 	public void TempWinImediately(){
