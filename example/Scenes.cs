@@ -6,5 +6,6 @@ using UnityEngine;
 public static class Scenes {
 	public static void RegisterAll() {
 		Engine.RegisterScene("Splash", SplashScene.Create);
+		Engine.RegisterScene("Minigame", MinigameScene.Create);
 	}
 }
