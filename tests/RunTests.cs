@@ -83,8 +83,10 @@ public class RunTests {
 		Assert.True(pp.categoriesDownloaded.Sum() >= CampaignData.GetDataCollected(5).Sum());
 		Assert.Equal(E_Upgrade.Range, pp.upgradeType);
 		long best = 0;
-		PlayGamesPlatform.Instance.LoadScores("LEADERBOARD_ID_PLACEHOLDER", LeaderboardStart.TopScores, 10,
-			LeaderboardCollection.Public, LeaderboardTimeSpan.Weekly, d => best = d.Scores[0].value);
+		// The campaign board (its id being made the one the menu reads, issue 5).
+		foreach (string board in new[] { "LEADERBOARD_ID_PLACEHOLDER", "LEADERBOARD_ID" })
+			PlayGamesPlatform.Instance.LoadScores(board, LeaderboardStart.TopScores, 10, LeaderboardCollection.Public,
+				LeaderboardTimeSpan.Weekly, d => best = d.Scores.Select(x => x.value).Append(best).Max());
 		Assert.Equal(10 + data, best);
 		Assert.True(File.Exists(Application.persistentDataPath + "/breacher.dat"));
 		Engine.Run(2.5f);
