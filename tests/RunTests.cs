@@ -30,9 +30,6 @@ public class RunTests {
 		return Engine.Find<Player>();
 	}
 
-	static void Hit(Player player, Component item) =>
-		player.gameObject.SendMessage("OnTriggerEnter", item.GetComponentsInChildren<Collider>()[0]);
-
 	static Collider First(string tag) =>
 		Engine.Objects.Where(g => g.activeInHierarchy && g.tag == tag).Select(g => g.GetComponent<Collider>()).First();
 
@@ -75,7 +72,7 @@ public class RunTests {
 		Engine.Run(0.5f);
 		Assert.Equal(pp.themeColor, im.finishLine.GetComponent<FinishLineAnim>().segments.GetComponent<Renderer>().material.color);
 
-		Hit(player, im.finishLine);
+		player.gameObject.SendMessage("OnTriggerEnter", First("FinishLine"));
 		int data = CampaignData.GetData(E_MissionType.Network);
 		Assert.True(pp.lastMissionSucceeded);
 		Assert.Equal((1, 1, 1), (pp.missionsTotal, pp.missionsSuccessful, pp.successfulTotal[4]));
