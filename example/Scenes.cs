@@ -6,6 +6,8 @@ using UnityEngine;
 public static class Scenes {
 	public static void RegisterAll() {
 		Engine.RegisterScene("Splash", SplashScene.Create);
+		Engine.RegisterScene("Chat", ChatScene.Create);
+		Engine.RegisterScene("Menu_Campaign", MenuCampaignScene.Create);
 		Engine.RegisterScene("Minigame", MinigameScene.Create);
 	}
 }
