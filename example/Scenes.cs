@@ -9,5 +9,6 @@ public static class Scenes {
 		Engine.RegisterScene("Menu_Main", MenuMainScene.Create);
 		Engine.RegisterScene("Chat", ChatScene.Create);
 		Engine.RegisterScene("Menu_Campaign", MenuCampaignScene.Create);
+		Engine.RegisterScene("Minigame", MinigameScene.Create);
 	}
 }
