@@ -241,11 +241,10 @@ public class HealthHandler : MonoBehaviour
         if (PlayerPreferences.pp.lastMissionSucceeded == false)
         {
             Debug.Log("Loosing health: " + (maxHealth + PlayerPreferences.pp.lives));
-            // Picks the shield at the current count before the count is raised, so the blink runs
-            // on that slot.
+            // The count was already lowered by the failed mission, so the shield at the count is
+            // the one just lost, and the blink runs on that slot.
             Image lostHealth = lives[maxHealth + PlayerPreferences.pp.lives];
             looseLife = StartCoroutine(HealthBlick(lostHealth));
-            PlayerPreferences.pp.lives++;
         }
     }
 
