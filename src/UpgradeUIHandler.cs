@@ -206,13 +206,13 @@ public class UpgradeUIHandler : MonoBehaviour
             if (mtCount >= 5 && PlayerPreferences.pp.lastMissionType != E_MissionType.PC)
             {
                 if (!PlayerPreferences.pp.targetUnlocked[(int)PlayerPreferences.pp.lastMissionType])
-                    probabilities = 50 / numPossibleUpgrades;
+                    probabilities = 50f / numPossibleUpgrades;
                 else
-                    probabilities = 100 / numPossibleUpgrades;
+                    probabilities = 100f / numPossibleUpgrades;
             }
             else
             {
-                probabilities = 100 / numPossibleUpgrades;
+                probabilities = 100f / numPossibleUpgrades;
             }
         }
 
@@ -221,10 +221,8 @@ public class UpgradeUIHandler : MonoBehaviour
         Debug.Log("Possible Upgrades: " + numPossibleUpgrades + " Spawn TT?: " + (mtCount >= 5) + " probabilities: " + probabilities);
 
         // Draws a roll in the range 0 to 99.99 and walks the list, adding up weights until the
-        // running total passes the roll. Example: with three entries of 33 each, a roll of 70
-        // passes on the third entry (99 > 70). Because integer division is used for the weights,
-        // they can total less than 100, and then a high roll can pass no entry at all, leaving
-        // slot 0 unset.
+        // running total passes the roll. Example: with three entries of 33.3 each, a roll of 70
+        // passes on the third entry (99.9 > 70). The weights total 100, so every roll passes one.
         float val = UnityEngine.Random.Range(0f, 99.99f);
         float count = 0;
         float foundProb = 0;

@@ -227,5 +227,12 @@ public class ResultsTests {
 		Assert.Equal(1, pp.upgrades[(int)E_UpgradeType.DataMultiplier]);
 		// Five successes of a type whose next target is locked add TargetType.
 		Assert.Equal(new[] { E_UpgradeType.TargetType }, Offered(E_MissionType.SMS, 5, false, basic));
+		// The weights add up to 100, so both rolls always fill a file (Network: eight candidates).
+		for (int i = 0; i < 30; i++) {
+			Offered(E_MissionType.Network, 3, false);
+			UpgradeUIHandler up = Engine.Find<UpgradeUIHandler>();
+			string a = Child(up.fileGO.transform, 1), b = Child(up.fileGO2.transform, 1);
+			Assert.True(a != "" && b != "" && a != b);
+		}
 	}
 }
