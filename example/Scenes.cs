@@ -6,5 +6,7 @@ using UnityEngine;
 public static class Scenes {
 	public static void RegisterAll() {
 		Engine.RegisterScene("Splash", SplashScene.Create);
+		Engine.RegisterScene("Menu_Results", MenuResultsScene.Create);
+		Engine.RegisterScene("Menu_Upgrade", MenuUpgradeScene.Create);
 	}
 }
