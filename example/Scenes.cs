@@ -8,5 +8,7 @@ public static class Scenes {
 		Engine.RegisterScene("Splash", SplashScene.Create);
 		Engine.RegisterScene("Menu_Results", MenuResultsScene.Create);
 		Engine.RegisterScene("Menu_Upgrade", MenuUpgradeScene.Create);
+		Engine.RegisterScene("Chat", ChatScene.Create);
+		Engine.RegisterScene("Menu_Campaign", MenuCampaignScene.Create);
 	}
 }
