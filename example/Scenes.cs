@@ -7,6 +7,8 @@ public static class Scenes {
 	public static void RegisterAll() {
 		Engine.RegisterScene("Splash", SplashScene.Create);
 		Engine.RegisterScene("Menu_Main", MenuMainScene.Create);
+		Engine.RegisterScene("Menu_Results", MenuResultsScene.Create);
+		Engine.RegisterScene("Menu_Upgrade", MenuUpgradeScene.Create);
 		Engine.RegisterScene("Chat", ChatScene.Create);
 		Engine.RegisterScene("Menu_Campaign", MenuCampaignScene.Create);
 		Engine.RegisterScene("Minigame", MinigameScene.Create);
