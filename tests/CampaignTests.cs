@@ -30,30 +30,44 @@ public class CampaignTests {
 
 	static void Press(GameObject g) => g.GetComponent<Button>().onClick.Invoke();
 
-	// Menu_Main's builder is another issue's: CampaignSelected's rules through the code it calls, on a
-	// menu handler that is not awake (the method reads only the save).
+	// The main menu's campaign button: lives and regeneration from upgrades and themes[5], lives for
+	// time away in whole intervals capped at maxLives, a new save or no lives → ResetData and Chat.
 	[Fact]
-	public void J7_LivesForTimeAwayAreWholeIntervalsCappedThenANewSaveStartsTheStory() {
-		Game(5);
-		GameObject g = new GameObject("MainMenu");
-		g.SetActive(false);
-		MainMenuUIHandler menu = g.AddComponent<MainMenuUIHandler>();
-		(pp.lives, pp.maxLives, pp.regenTimeLimit) = (1, 4, 240f);
-		menu.AddHealthBasedOnTimeLoggedOff(239);
-		Assert.Equal(1, pp.lives);
-		menu.AddHealthBasedOnTimeLoggedOff(500);
-		Assert.Equal(3, pp.lives);
-		menu.AddHealthBasedOnTimeLoggedOff(100000);
-		Assert.Equal(4, pp.lives);
+	public void J7_CampaignSelectedRegainsLivesForTimeAwayThenPicksTheScene() {
+		MainMenuUIHandler menu = Menu(5);
+		(pp.lives, pp.themes[5], pp.upgrades[7], pp.upgrades[2]) = (1, true, 1, 2);
+		pp.lastTimeLogged = DateTime.Now.AddSeconds(-500);
+		menu.CampaignSelected();
+		Assert.Equal((5, 3, 210f), (pp.maxLives, pp.lives, pp.regenTimeLimit));
+		Engine.Frame(Step);
+		Assert.Equal("Menu_Campaign", Scene);
 
-		// No lives left: the campaign starts over (ResetData) from the first conversation.
+		menu = Menu(5);
+		pp.lives = 1;
+		pp.lastTimeLogged = DateTime.Now.AddDays(-1);
+		menu.CampaignSelected();
+		Assert.Equal((3, 3), (pp.maxLives, pp.lives));
+
+		menu = Menu(5);
 		(pp.lives, pp.conversationNumber) = (0, 5);
-		pp.ResetData();
-		pp.conversationNumber = 0;
-		Load<ChatManager>("Chat");
-		Assert.Equal((0, 3), (pp.missionsTotal, pp.lives));
+		menu.CampaignSelected();
+		Engine.Frame(Step);
+		Assert.Equal(("Chat", 0, 3), (Scene, pp.missionsTotal, pp.lives));
 		Engine.Run(0.6f);
 		Assert.Equal(Text("CHAT_CONV1_1"), Engine.Find<ChatBubble>().content.text);
+
+		Menu(5).InfiniteModeSelected();
+		Engine.Frame(Step);
+		Assert.Equal(("Minigame", true), (Scene, pp.endlessMode));
+	}
+
+	// A player at the main menu, the intro played out, with the given campaign progress.
+	static MainMenuUIHandler Menu(int missionsTotal) {
+		Game(missionsTotal);
+		Engine.Find<SplashScreen>().LoadNextScene(false);
+		Engine.Frame(Step);
+		Engine.Run(4f);
+		return Engine.Find<MainMenuUIHandler>();
 	}
 
 	static string[] Bubbles(ChatManager chat) =>
