@@ -80,10 +80,9 @@ public class RunTests {
 		Assert.True(pp.categoriesDownloaded.Sum() >= CampaignData.GetDataCollected(5).Sum());
 		Assert.Equal(E_Upgrade.Range, pp.upgradeType);
 		long best = 0;
-		// The campaign board (its id being made the one the menu reads, issue 5).
-		foreach (string board in new[] { "LEADERBOARD_ID_PLACEHOLDER", "LEADERBOARD_ID" })
-			PlayGamesPlatform.Instance.LoadScores(board, LeaderboardStart.TopScores, 10, LeaderboardCollection.Public,
-				LeaderboardTimeSpan.Weekly, d => best = d.Scores.Select(x => x.value).Append(best).Max());
+		// The campaign board the main menu's leaderboard reads.
+		PlayGamesPlatform.Instance.LoadScores("LEADERBOARD_ID", LeaderboardStart.TopScores, 10, LeaderboardCollection.Public,
+			LeaderboardTimeSpan.Weekly, d => best = d.Scores.Select(x => x.value).Append(best).Max());
 		Assert.Equal(10 + data, best);
 		Assert.True(File.Exists(Application.persistentDataPath + "/breacher.dat"));
 		Engine.Run(2.5f);
