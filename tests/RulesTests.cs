@@ -148,4 +148,24 @@ public class RulesTests {
 		foreach (Vector3 v in mesh.vertices)
 			Assert.Equal(pipe.pipeRadius, Mathf.Sqrt(v.y * v.y + v.z * v.z), 4);
 	}
+
+	// J16: the story's bubbles sound on the effects source, a fade takes the music to 0, and the next
+	// scene's start puts the volume back and applies the saved sound setting.
+	[Fact]
+	public void SoundPlaysEachEventFadesAndFollowsTheSetting() {
+		World.New();
+		Engine.LoadScene("Splash");
+		Engine.Frame(1f / 30f);
+		AudioHandler ah = AudioHandler.ah;
+		Engine.LoadScene("Chat");
+		Engine.Run(0.6f);
+		Assert.Same(ah.sounds[(int)E_SoundType.Bubble], ah.effects.lastPlayed);
+		ah.FadeSoundOut();
+		Engine.Run(1.1f);
+		Assert.Equal(0f, ah.music.volume);
+		PlayerPreferences.pp.soundOn = false;
+		Engine.LoadScene("Menu_Campaign");
+		Engine.Frame(1f / 30f);
+		Assert.Equal((1f, true, true), (ah.music.volume, ah.music.mute, ah.effects.mute));
+	}
 }
