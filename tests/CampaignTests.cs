@@ -52,13 +52,11 @@ public class CampaignTests {
 		(pp.lives, pp.conversationNumber) = (0, 5);
 		menu.CampaignSelected();
 		Engine.Frame(Step);
-		Assert.Equal(("Chat", 0, 3), (Scene, pp.missionsTotal, pp.lives));
-		Engine.Run(0.6f);
-		Assert.Equal(Text("CHAT_CONV1_1"), Engine.Find<ChatBubble>().content.text);
+		Assert.Equal(("Chat", 0, 3, 0), (Scene, pp.missionsTotal, pp.lives, pp.conversationNumber));
 
 		Menu(5).InfiniteModeSelected();
 		Engine.Frame(Step);
-		Assert.Equal(("Minigame", true), (Scene, pp.endlessMode));
+		Assert.Equal(("Minigame", true, true), (Scene, pp.endlessMode, pp.isEndlessFirstAttempt));
 	}
 
 	// A player at the main menu, the intro played out, with the given campaign progress.

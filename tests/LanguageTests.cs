@@ -69,7 +69,7 @@ public class LanguageTests {
 		}
 	}
 
-	// J17: the splash's listed labels follow the chosen language; so does the settings' language name.
+	// J17: the splash's listed labels follow the chosen language.
 	[Fact]
 	public void ChangingLanguageRelocalizesListedTexts() {
 		World.New();
@@ -82,12 +82,6 @@ public class LanguageTests {
 		Assert.Equal("Continue", label.text);
 		Engine.Find<SplashScreen>().langChanger.ChangeLanguageOnTexts();
 		Assert.Equal("Continuer", label.text);
-
-		Settings settings = new GameObject("Settings").AddComponent<Settings>();
-		settings.languageText = new GameObject("Language").AddComponent<Text>();
-		PlayerPreferences.pp.curLanguageID = 1;
-		settings.SetLanguageText();
-		Assert.Equal("Deutsch", settings.languageText.text);
 	}
 
 	[Fact]

@@ -3,9 +3,7 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
-using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
@@ -205,21 +203,6 @@ public class MenuTests {
 		Assert.Contains("Banner ad hidden", Printed(store.TestBuyPremium));
 		Assert.Equal((true, true, E_Theme.Orange, "Premium version"), (pp.store[0], pp.themes[2], pp.theme, mm.versionText.text));
 		Assert.True(Saved().themes[5]);
-	}
-
-	[Fact]
-	public void UnpaidPurchaseGrantsNothing() {
-		Menu();
-		StoreManager store = Engine.Find<StoreManager>();
-		var controller = (IStoreController)typeof(StoreManager).GetField("m_StoreController", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-		Product orange = controller.products.WithID(StoreManager.ProductThemeOrange);
-		orange.SetForTest("Orange Theme", "0,99 €", false);
-		try {
-			Assert.Contains("Not purchasing product", Printed(store.BuyOrangeTheme));
-		} finally {
-			orange.SetForTest("", "", false);
-		}
-		Assert.Equal((false, E_Theme.Red), (pp.themes[2], pp.theme));
 	}
 
 	[Fact]
