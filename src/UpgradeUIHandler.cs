@@ -466,9 +466,9 @@ public class UpgradeUIHandler : MonoBehaviour
 
         E_UpgradeType upgrade = choosableUpgrades[num];
 
-        // Bundle grants are applied directly and do not go through AddChosenUpgrade, so they are
-        // saved here. upgradeNumberOriginal and upgradeNumberMax keep their default zeros, which
-        // makes the fill in ShowStripe divide 0 by 0.
+        // Bundle grants are applied directly and do not go through AddChosenUpgrade, so no
+        // SaveData call is made for them here. upgradeNumberOriginal and upgradeNumberMax also
+        // keep their default zeros, which makes the fill in ShowStripe divide 0 by 0.
         if (upgrade == E_UpgradeType.PremiumBundle)
         {
             // BUNDLE
@@ -491,7 +491,6 @@ public class UpgradeUIHandler : MonoBehaviour
                 PlayerPreferences.pp.lives++;
                 PlayerPreferences.pp.upgrades[ (int)E_UpgradeType.GateRotationDecreaser] += 3;
             }
-            PlayerPreferences.pp.SaveData();
 
             unlockedImage.sprite = bundleIcon;
         }

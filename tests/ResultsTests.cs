@@ -200,7 +200,6 @@ public class ResultsTests {
 		Assert.Equal((T("UP_BUNDLE1_NAME"), T("UP_BUNDLE2_NAME")), (Child(up.fileGO.transform, 1), Child(up.fileGO2.transform, 1)));
 		Engine.Run(2f);
 		up.fileGO2.GetComponent<Button>().onClick.Invoke();
-		pp.LoadData();
 		Assert.Equal((4, 4, 2, 3, 2), (pp.maxLives, pp.lives, pp.upgrades[0], pp.upgrades[(int)E_UpgradeType.GateRotationDecreaser], pp.numberOfMissions));
 		Assert.Equal(1, pp.upgrades[(int)E_UpgradeType.AddShield]);
 	}
