@@ -203,7 +203,7 @@ namespace UnityEngine {
         internal bool Ready() => Engine.frame > frame && (wait is Coroutine c ? c.done : Engine.time + 1e-5 >= until);
 
         internal void Step() {
-            try { done = !routine.MoveNext(); } catch (Exception e) { done = true; Console.Error.WriteLine(e); }
+            try { if (!routine.MoveNext()) done = true; } catch (Exception e) { done = true; Console.Error.WriteLine(e); }
             if (done) return;
             wait = routine.Current;
             frame = Engine.frame;

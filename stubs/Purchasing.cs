@@ -1,6 +1,5 @@
 // Stands in for Unity In-App Purchasing (UnityEngine.Purchasing): it answers unpaid. Initialize hands the
 // listener the builder's products, none available to purchase, no title or price; no purchase completes.
-// Only a test's own Product.SetForTest changes a product.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -18,20 +17,14 @@ namespace UnityEngine.Purchasing {
     }
 
     public class ProductMetadata {
-        public string localizedTitle { get; internal set; } = "";
-        public string localizedPriceString { get; internal set; } = "";
+        public string localizedTitle { get; } = "";
+        public string localizedPriceString { get; } = "";
     }
 
     public class Product {
         public ProductDefinition definition { get; internal set; }
         public ProductMetadata metadata { get; } = new ProductMetadata();
-        public bool availableToPurchase { get; private set; }
-
-        public void SetForTest(string title, string price, bool available) {
-            metadata.localizedTitle = title;
-            metadata.localizedPriceString = price;
-            availableToPurchase = available;
-        }
+        public bool availableToPurchase => false;
     }
 
     public class ProductCollection {
@@ -85,10 +78,9 @@ namespace UnityEngine.Purchasing {
             listener.OnInitialized(store, store);
         }
 
-        class Store : IStoreController, IExtensionProvider, IAppleExtensions {
+        class Store : IStoreController, IExtensionProvider {
             public ProductCollection products { get; set; }
             public T GetExtension<T>() => this is T t ? t : default;
-            public void RestoreTransactions(Action<bool> callback) => callback(true);
         }
     }
 }

@@ -54,7 +54,7 @@ namespace UnityEngine {
         public Vector3 eulerAngles {
             get {
                 float sx = Math.Clamp(2 * (w * x - y * z), -1f, 1f), ey, ez;
-                if (Math.Abs(sx) < 0.99999f) {
+                if (Math.Abs(sx) < 0.999999f) {
                     ey = MathF.Atan2(2 * (x * z + w * y), 1 - 2 * (x * x + y * y));
                     ez = MathF.Atan2(2 * (x * y + w * z), 1 - 2 * (x * x + z * z));
                 } else {
