@@ -45,7 +45,7 @@ namespace UnityEngine {
 
         static bool Fits<T>(string file) {
             bool png = Path.GetExtension(file).Equals(".png", StringComparison.OrdinalIgnoreCase);
-            return typeof(T) == typeof(Sprite) ? png : typeof(T) == typeof(TextAsset) ? !png : typeof(T) == typeof(AudioClip);
+            return typeof(T) == typeof(Sprite) ? png : typeof(T) == typeof(TextAsset) && !png;
         }
 
         static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
@@ -54,7 +54,6 @@ namespace UnityEngine {
         static Object Make<T>(string file) {
             string name = Path.GetFileNameWithoutExtension(file);
             if (typeof(T) == typeof(TextAsset)) return new TextAsset { objectName = name, text = File.ReadAllText(file) };
-            if (typeof(T) == typeof(AudioClip)) return new AudioClip(name);
             var head = new byte[24];
             using (var s = File.OpenRead(file)) s.ReadExactly(head, 0, Math.Min(24, (int)s.Length));
             int Int(int at) => head[at] << 24 | head[at + 1] << 16 | head[at + 2] << 8 | head[at + 3];
