@@ -36,24 +36,27 @@ static class Program {
 		case "tap":
 			int n = a.Length > 2 ? int.Parse(a[2]) : 0;
 			GameObject b = Active().Where(g => g.name == a[1]).ElementAtOrDefault(n) ?? throw new ArgumentException("no active " + a[1] + " #" + n);
-			b.GetComponent<Button>().onClick.Invoke();
+			Button bt = b.GetComponent<Button>();
+			if (!bt.enabled || !bt.interactable) throw new ArgumentException(a[1] + " does not click: its Button is disabled or not interactable");
+			bt.onClick.Invoke();
 			break;
 		case "key": Engine.KeyDown(Enum.Parse<KeyCode>(a[1], true)); break;
-		case "hold": Engine.Hold(a[1], true); break;
-		case "release": Engine.Hold(a[1], false); break;
+		case "touch": Engine.Touch(TouchPhase.Began); break;
 		case "drag": Find<JoyStick>().OnDrag(new PointerEventData { position = new Vector2(F(a[1]), F(a[2])) }); break;
 		case "up": Find<JoyStick>().OnPointerUp(new PointerEventData()); break;
 		case "trigger":
 			Collider c = Active().Select(g => g.GetComponent<Collider>()).FirstOrDefault(x => x != null && x.gameObject.tag == a[1])
 				?? throw new ArgumentException("no active collider tagged " + a[1]);
-			Find<Player>().gameObject.SendMessage("OnTriggerEnter", c);
+			Player p = Find<Player>();
+			if (!c.enabled || !p.GetComponent<Collider>().enabled) throw new ArgumentException("no trigger: the player's or the " + a[1] + " collider is disabled");
+			p.gameObject.SendMessage("OnTriggerEnter", c);
 			break;
 		case "wait": Engine.Run(F(a[1]), Step); break;
 		case "show":
 			Console.WriteLine("scene: " + SceneManager.GetActiveScene().name);
 			foreach (GameObject g in Active().Where(Visible)) {
 				Text t = g.GetComponent<Text>();
-				if (t != null) Console.WriteLine("  " + t.text);
+				if (t != null && t.enabled && t.color.a > 0f) Console.WriteLine("  " + t.text);
 			}
 			break;
 		default:
