@@ -136,6 +136,7 @@ public class AdHandler : MonoBehaviour
 		}
 	}
 	public void HandleOnCloseVideo(object sender, EventArgs args){
+		LoadRewardedVid();
 	}
 	public void HandleRewardBasedVideoLoaded(object sender, EventArgs args){
 	}

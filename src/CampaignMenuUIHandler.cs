@@ -326,6 +326,7 @@ public class CampaignMenuUIHandler : MonoBehaviour
         endButton1.SetActive(false);
         endButton2.SetActive(false);
         endText.alpha = 0;
+        endText.blocksRaycasts = false;
     }
     /// <summary>
     /// Wipes all saved progress and returns to the main menu as if coming from the splash screen.

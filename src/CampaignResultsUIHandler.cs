@@ -201,8 +201,8 @@ public class CampaignResultsUIHandler : MonoBehaviour
 						ShowChatBubbleReply(LanguageManager.Instance.GetText("CR_LOST"));
 					}
 				} else if(PlayerPreferences.pp.upgradeType != E_Upgrade.None) {
-					// Upgrade possible
-					ShowChatBubbleReply(LanguageManager.Instance.GetText("CR_UPGRADE2"));
+					// Upgrade possible: the reply SetResponse chose
+					ShowChatBubbleReply();
 				} else {
 					ShowChatBubble();
 				}

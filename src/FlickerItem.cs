@@ -31,7 +31,7 @@ public class FlickerItem : FlickerAnimation
         var count = 0;
         while(count < numOfFlickImgs)
         {
-            im.sprite = flickers[Random.Range(0, flickers.Count - 1)];
+            im.sprite = flickers[Random.Range(0, flickers.Count)];
             var count2 = 5;
             while(count2>0)
             {

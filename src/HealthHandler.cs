@@ -82,9 +82,9 @@ public class HealthHandler : MonoBehaviour
         {
             
 
-            // On the results screen after a failed mission, the shield for the life just lost
-            // still shows, so the one being refilled is the slot after it; this branch only
-            // refills once at least two lives are missing.
+            // On the results screen after a failed mission with at least two lives missing. This
+            // runs once the loss blink has emptied the lost shield, so, as below, the slot at the
+            // count is the one refilling.
             if (SceneManager.GetActiveScene().name == "Menu_Results" && PlayerPreferences.pp.lastMissionSucceeded == false && PlayerPreferences.pp.lives <= PlayerPreferences.pp.maxLives - 2)
             {
                 if (PlayerPreferences.pp.lives < PlayerPreferences.pp.maxLives && PlayerPreferences.pp.lives > 0)

@@ -37,7 +37,9 @@ public class MissionItem : MonoBehaviour
 
         missionIcon.GetComponent<Image>().sprite = Resources.Load<Sprite>("Themes/Shared/Targets/" + GetImage(missionType, missionDif));
         missionIcon.GetComponent<Image>().SetNativeSize();
-        missionLine.GetComponent<Image>().color = PlayerPreferences.pp.themeColor;
+        Color col = missionType == E_MissionType.HVT ? Color.white : PlayerPreferences.pp.themeColor;
+        missionIcon.GetComponent<Image>().color = col;
+        missionLine.GetComponent<Image>().color = col;
 
     }
 

@@ -244,7 +244,8 @@ public class Player : MonoBehaviour {
 					MissionDone(false);
 				}
 				else{
-					PlayerPreferences.pp.endlessModeHighScore = Mathf.Round(distanceTraveled * 100) / 100f;
+					if(Mathf.Round(distanceTraveled * 100) / 100f > PlayerPreferences.pp.endlessModeHighScore)
+						PlayerPreferences.pp.endlessModeHighScore = Mathf.Round(distanceTraveled * 100) / 100f;
 
 					PlayerPreferences.pp.SaveData();
 					velocity = 0;
@@ -357,7 +358,7 @@ public class Player : MonoBehaviour {
 			#endif
 
 			// Conversation play after first mission complete
-			if(PlayerPreferences.pp.successfulTotal[0] == 2){
+			if(PlayerPreferences.pp.successfulTotal[0] == 2 && PlayerPreferences.pp.lastMissionType == E_MissionType.SMS){
 				
 				PlayerPreferences.pp.conversationNumber = 1;
 				PlayerPreferences.pp.runConversation = true;

@@ -235,7 +235,7 @@ public class PlayerPreferences : MonoBehaviour {
 		data3.endlessModeHighScore = endlessModeHighScore;
 		data3.endlessModeHighScore2 = endlessModeHighScore2;
 		data3.endlessModeHighScore3 = endlessModeHighScore3;
-        data3.lastTimeLogged = lastTimeLogged.ToString();
+        data3.lastTimeLogged = lastTimeLogged.ToString(System.Globalization.CultureInfo.InvariantCulture);
        	
 		
 		bf.Serialize (file3, data3);
@@ -256,8 +256,10 @@ public class PlayerPreferences : MonoBehaviour {
 			PlayerData2 data2 = (PlayerData2)bf2.Deserialize (file2);
 			file2.Close ();
 			UpdateData2 (data2);
-		} else
+		} else {
+			lastTimeLogged = System.DateTime.Now;
 			ResetData ();
+		}
 
 		if(File.Exists(Application.persistentDataPath + "/breacher3.dat")){
 			BinaryFormatter bf3 = new BinaryFormatter ();
@@ -276,7 +278,7 @@ public class PlayerPreferences : MonoBehaviour {
 		endlessModeHighScore = data.endlessModeHighScore;
 		endlessModeHighScore2 = data.endlessModeHighScore2;
 		endlessModeHighScore3 = data.endlessModeHighScore3;
-        lastTimeLogged = Convert.ToDateTime(data.lastTimeLogged);
+        lastTimeLogged = Convert.ToDateTime(data.lastTimeLogged, System.Globalization.CultureInfo.InvariantCulture);
         Debug.Log("Last time logged: " + lastTimeLogged);
     }
 

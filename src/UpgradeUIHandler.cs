@@ -463,12 +463,14 @@ public class UpgradeUIHandler : MonoBehaviour
         }
 
         chooseText.SetActive(false);
+        // One pick only: the files stop being buttons.
+        fileGO.GetComponent<Button>().interactable = false;
+        fileGO2.GetComponent<Button>().interactable = false;
 
         E_UpgradeType upgrade = choosableUpgrades[num];
 
-        // Bundle grants are applied directly and do not go through AddChosenUpgrade, so no
-        // SaveData call is made for them here. upgradeNumberOriginal and upgradeNumberMax also
-        // keep their default zeros, which makes the fill in ShowStripe divide 0 by 0.
+        // Bundle grants are applied directly and do not go through AddChosenUpgrade, so they are
+        // saved here. The bundle is one whole item: ShowStripe fills from 0 of 1 to 1 of 1.
         if (upgrade == E_UpgradeType.PremiumBundle)
         {
             // BUNDLE
@@ -491,6 +493,8 @@ public class UpgradeUIHandler : MonoBehaviour
                 PlayerPreferences.pp.lives++;
                 PlayerPreferences.pp.upgrades[ (int)E_UpgradeType.GateRotationDecreaser] += 3;
             }
+            PlayerPreferences.pp.SaveData();
+            upgradeNumberMax = 1;
 
             unlockedImage.sprite = bundleIcon;
         }

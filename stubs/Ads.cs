@@ -1,5 +1,6 @@
 // Stands in for Google Mobile Ads (GoogleMobileAds.Api), the parts src/GoogleMobileAds does not declare:
-// a banner that keeps (and prints) whether it is shown, and a rewarded video that loads at once.
+// a banner that keeps (and prints) whether it is shown, and a rewarded video that loads at once
+// (or, once a test's own call clears Fill, finds no ad to load).
 using System;
 
 namespace GoogleMobileAds.Api {
@@ -32,6 +33,7 @@ namespace GoogleMobileAds.Api {
         public static RewardBasedVideoAd Instance { get; private set; } = new RewardBasedVideoAd();
         internal static void ResetAll() => Instance = new RewardBasedVideoAd();
         bool loaded;
+        public bool Fill = true;
 
         public event EventHandler<EventArgs> OnAdLoaded, OnAdClosed;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad { add { } remove { } }
@@ -40,6 +42,7 @@ namespace GoogleMobileAds.Api {
         public bool IsLoaded() => loaded;
 
         public void LoadAd(AdRequest request, string adUnitId) {
+            if (!Fill) return;
             loaded = true;
             OnAdLoaded?.Invoke(this, EventArgs.Empty);
         }

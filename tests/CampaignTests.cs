@@ -246,7 +246,7 @@ public class CampaignTests {
 		Engine.Run(36f);
 		Assert.Equal((1f, true), (anim.buttons.alpha, anim.buttons.interactable));
 		Press(ui.endButton1);
-		Assert.Equal((0f, true, 1f), (ui.endText.alpha, ui.health.gameObject.activeSelf, ui.mobile.GetComponent<CanvasGroup>().alpha));
+		Assert.Equal((0f, false, true, 1f), (ui.endText.alpha, ui.endText.blocksRaycasts, ui.health.gameObject.activeSelf, ui.mobile.GetComponent<CanvasGroup>().alpha));
 		Press(ui.endButton2);
 		Engine.Frame(Step);
 		Assert.Equal(("Menu_Main", 0, true), (Scene, pp.successfulTotal[6], pp.comeFromSplashScreen));
@@ -260,6 +260,11 @@ public class CampaignTests {
 		Press(ui.adButton);
 		Assert.Equal(3, pp.lives);
 		Assert.All(ui.health.lives.Skip(3), s => Assert.Equal(1f, s.fillAmount));
+		// The closed video loads the next one; this time the load finds no ad.
+		pp.lives = 1;
+		GoogleMobileAds.Api.RewardBasedVideoAd.Instance.Fill = false;
+		Press(ui.adButton);
+		Assert.Equal(3, pp.lives);
 		Press(ui.adButton);
 		Assert.True(ui.chatBubbleReply.gameObject.activeSelf);
 		Assert.Equal(Text("CHAT_NO_ADS"), ui.chatBubbleReplyText.text);

@@ -184,6 +184,7 @@ public class ResultsTests {
 		int level = pp.upgrades[(int)b];
 		up.fileGO2.GetComponent<Button>().onClick.Invoke();
 		Assert.False(up.fileGO.activeSelf);
+		Assert.False(up.fileGO2.GetComponent<Button>().interactable);
 		Assert.True(up.fileGO2.transform.GetChild(4).gameObject.activeSelf);
 		pp.LoadData();
 		Assert.Equal(level + 1, pp.upgrades[(int)b]);
@@ -200,8 +201,11 @@ public class ResultsTests {
 		Assert.Equal((T("UP_BUNDLE1_NAME"), T("UP_BUNDLE2_NAME")), (Child(up.fileGO.transform, 1), Child(up.fileGO2.transform, 1)));
 		Engine.Run(2f);
 		up.fileGO2.GetComponent<Button>().onClick.Invoke();
+		pp.LoadData();
 		Assert.Equal((4, 4, 2, 3, 2), (pp.maxLives, pp.lives, pp.upgrades[0], pp.upgrades[(int)E_UpgradeType.GateRotationDecreaser], pp.numberOfMissions));
 		Assert.Equal(1, pp.upgrades[(int)E_UpgradeType.AddShield]);
+		Engine.Run(4f);
+		Assert.Equal(("100%", 1f), (up.upgradePercentage.text, up.upgradeCircleFG.fillAmount));
 	}
 
 	// What a store owner is offered after a mission of this type, with these upgrades at their caps.

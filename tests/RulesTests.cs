@@ -1,5 +1,6 @@
 // Issue 2: the rules many jobs rest on: the save round trip (J15), CampaignData's rules, and Pipe.Generate.
 using System;
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -15,9 +16,14 @@ public class RulesTests {
 		a.dataCollected = 40; a.rank = 4; a.upgrades[5] = 3;
 		a.themes[2] = true; a.store[1] = true; a.curLanguageID = 2;
 		a.endlessModeHighScore = 12.5f; a.lastTimeLogged = new DateTime(2020, 1, 2, 3, 4, 5);
+		// Saved under one device language and read under another.
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		a.ResetData();
 		PlayerPreferences b = NewPrefs();
+		CultureInfo.CurrentCulture = new CultureInfo("en-US");
 		b.LoadData();
+		CultureInfo.CurrentCulture = culture;
 		Assert.Equal((0L, 3, 3, 1), (b.dataCollected, b.maxLives, b.lives, b.rank));
 		Assert.Equal(new[] { 1, 1, 0, 0, 0, 0, 0, 0, 0 }, b.upgrades);
 		Assert.Equal((true, true, 2), (b.themes[2], b.store[1], b.curLanguageID));

@@ -138,6 +138,7 @@ public class RunTests {
 		Assert.NotSame(player, second);
 		Engine.Run(1f);
 		second.gameObject.SendMessage("OnTriggerEnter", First("Obstacle"));
+		Assert.Equal(distance.text, pp.endlessModeHighScore.ToString("n2"));
 		Assert.False(second.EndlessModeDeathPanel.activeSelf);
 		Engine.Run(1.2f);
 		Assert.Equal("Menu_Main", SceneManager.GetActiveScene().name);
@@ -199,6 +200,9 @@ public class RunTests {
 		Run().TempWinImediately();
 		Assert.True(pp.fiveInRow[0]);
 		Assert.Equal((1, true, 2), (pp.conversationNumber, pp.runConversation, pp.successfulTotal[0]));
+		pp.lastMissionType = E_MissionType.Email;
+		Run().TempWinImediately();
+		Assert.False(pp.runConversation);
 
 		// A failure first gives back the lives regenerated since regenCurTime, then takes one.
 		pp.maxLives = 3;
@@ -208,6 +212,6 @@ public class RunTests {
 		pp.regenCurTime = Time.time - 500f;
 		player.gameObject.SendMessage("OnTriggerEnter", First("Obstacle"));
 		Assert.Equal(2, pp.lives);
-		Assert.Equal(3, pp.missionsTotal);
+		Assert.Equal(4, pp.missionsTotal);
 	}
 }

@@ -28,6 +28,7 @@ public class StartTests {
 			Assert.True(File.Exists(Path.Combine(save, f)));
 		Assert.Equal((3, 3, 1, 1, 1, 0), (pp.maxLives, pp.lives, pp.rank, pp.upgrades[0], pp.upgrades[1], pp.curLanguageID));
 		Assert.True(pp.targetUnlocked[0]);
+		Assert.True((System.DateTime.Now - pp.lastTimeLogged).TotalMinutes < 1);
 		Assert.Equal("WARNING", Title(splash));
 		Assert.Equal(1f, splash.warningPanel.alpha);
 		Assert.Equal("Splash", SceneManager.GetActiveScene().name);
