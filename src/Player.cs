@@ -244,8 +244,9 @@ public class Player : MonoBehaviour {
 					MissionDone(false);
 				}
 				else{
-					if(Mathf.Round(distanceTraveled * 100) / 100f > PlayerPreferences.pp.endlessModeHighScore)
-						PlayerPreferences.pp.endlessModeHighScore = Mathf.Round(distanceTraveled * 100) / 100f;
+					float score = Mathf.Round(distanceTraveled * 100) / 100f;
+					if(score > PlayerPreferences.pp.endlessModeHighScore)
+						PlayerPreferences.pp.endlessModeHighScore = score;
 
 					PlayerPreferences.pp.SaveData();
 					velocity = 0;
