@@ -1,5 +1,5 @@
-// Issue 6: J7-J10 through the Chat and Menu_Campaign builders (campaign entry, story, campaign menu,
-// lives for an ad) and the rules they rest on.
+// The campaign entry, the story, the campaign menu and lives for an ad, through the Chat and
+// Menu_Campaign builders, and the rules they rest on.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -33,7 +33,7 @@ public class CampaignTests {
 	// The main menu's campaign button: lives and regeneration from upgrades and themes[5], lives for
 	// time away in whole intervals capped at maxLives, a new save or no lives → ResetData and Chat.
 	[Fact]
-	public void J7_CampaignSelectedRegainsLivesForTimeAwayThenPicksTheScene() {
+	public void CampaignSelectedRegainsLivesForTimeAwayThenPicksTheScene() {
 		MainMenuUIHandler menu = Menu(5);
 		(pp.lives, pp.themes[5], pp.upgrades[7], pp.upgrades[2]) = (1, true, 1, 2);
 		pp.lastTimeLogged = DateTime.Now.AddSeconds(-500);
@@ -72,7 +72,7 @@ public class CampaignTests {
 		chat.parent.GetComponentsInChildren<ChatBubble>().Select(b => b.content.text).ToArray();
 
 	[Fact]
-	public void J8_StoryPlaysLocalizedBubblesThenFadesToCampaignMenu() {
+	public void StoryPlaysLocalizedBubblesThenFadesToCampaignMenu() {
 		Game();
 		ChatManager chat = Load<ChatManager>("Chat");
 		Assert.Equal(new[] { 1 }, pp.generatedMissionTypes);
@@ -90,7 +90,7 @@ public class CampaignTests {
 	}
 
 	[Fact]
-	public void J8_EscapeOrDoubleTapSkipsTheStory() {
+	public void EscapeOrDoubleTapSkipsTheStory() {
 		Game();
 		pp.conversationNumber = 10;
 		Load<ChatManager>("Chat");
@@ -115,7 +115,7 @@ public class CampaignTests {
 	}
 
 	[Fact]
-	public void J9_ScanRevealsMissionsAndTappingOneLoadsItsMinigame() {
+	public void ScanRevealsMissionsAndTappingOneLoadsItsMinigame() {
 		Campaign(3, 2);
 		MobileHandler mobile = Load<MobileHandler>("Menu_Campaign");
 		Assert.Equal(3, mobile.missionList.Count);
@@ -195,7 +195,7 @@ public class CampaignTests {
 	}
 
 	[Fact]
-	public void J9_AchievementsPanelOpensAndClosesThenBackSaves() {
+	public void AchievementsPanelOpensAndClosesThenBackSaves() {
 		Campaign(1);
 		(pp.newAchievFlag, pp.successfulTotal[6], pp.successfulTotal[0]) = (true, 9, 11);
 		CampaignMenuUIHandler ui = Load<CampaignMenuUIHandler>("Menu_Campaign");
@@ -219,7 +219,7 @@ public class CampaignTests {
 	}
 
 	[Fact]
-	public void J9_FirstPlayShowsTheFtpFlow() {
+	public void FirstPlayShowsTheFtpFlow() {
 		Game();
 		(pp.generatedMissionTypes, pp.generatedMissionDifficulties) = (new[] { 1 }, new[] { 0 });
 		CampaignMenuUIHandler ui = Load<CampaignMenuUIHandler>("Menu_Campaign");
@@ -236,7 +236,7 @@ public class CampaignTests {
 	}
 
 	[Fact]
-	public void J9_NinthHvtShowsTheEndScreen() {
+	public void NinthHvtShowsTheEndScreen() {
 		Campaign(1);
 		(pp.successfulTotal[6], pp.lastMissionType, pp.lastMissionSucceeded) = (9, E_MissionType.HVT, true);
 		CampaignMenuUIHandler ui = Load<CampaignMenuUIHandler>("Menu_Campaign");
@@ -253,7 +253,7 @@ public class CampaignTests {
 	}
 
 	[Fact]
-	public void J10_AdButtonGivesFullLivesOrTheNoAdsBubble() {
+	public void AdButtonGivesFullLivesOrTheNoAdsBubble() {
 		Campaign(1);
 		pp.lives = 1;
 		CampaignMenuUIHandler ui = Load<CampaignMenuUIHandler>("Menu_Campaign");

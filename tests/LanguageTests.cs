@@ -1,4 +1,4 @@
-// Issue 3: the game's data in Resources/ (language files, placeholder art) serves every lookup in src/.
+// The game's data in Resources/ (language files, placeholder art) serves every lookup in src/.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -69,7 +69,7 @@ public class LanguageTests {
 		}
 	}
 
-	// J17: the splash's listed labels follow the chosen language.
+	// The splash's listed labels follow the chosen language.
 	[Fact]
 	public void ChangingLanguageRelocalizesListedTexts() {
 		World.New();

@@ -1,5 +1,5 @@
-// Issue 5: J2–J6 through the Menu_Main builder and the handlers its buttons call, J1's PostScore, and
-// the rules they rest on.
+// The main menu, settings, leaderboard, store, links and test buttons through the Menu_Main builder and
+// the handlers its buttons call, the start's PostScore, and the rules they rest on.
 using System;
 using System.IO;
 using System.Linq;

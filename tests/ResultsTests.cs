@@ -1,4 +1,4 @@
-// Issue 8: J13 (Menu_Results) and J14 (Menu_Upgrade) through their builders, and the rules they rest on.
+// The results (Menu_Results) and the upgrades (Menu_Upgrade) through their builders, and the rules they rest on.
 using System;
 using System.IO;
 using System.Linq;

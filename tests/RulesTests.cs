@@ -1,4 +1,4 @@
-// Issue 2: the rules many jobs rest on: the save round trip (J15), CampaignData's rules, and Pipe.Generate.
+// The rules many jobs rest on: the save round trip, CampaignData's rules, and Pipe.Generate.
 using System;
 using System.Globalization;
 using UnityEngine;
@@ -155,7 +155,7 @@ public class RulesTests {
 			Assert.Equal(pipe.pipeRadius, Mathf.Sqrt(v.y * v.y + v.z * v.z), 4);
 	}
 
-	// J16: the story's bubbles sound on the effects source, a fade takes the music to 0, and the next
+	// The story's bubbles sound on the effects source, a fade takes the music to 0, and the next
 	// scene's start puts the volume back and applies the saved sound setting.
 	[Fact]
 	public void SoundPlaysEachEventFadesAndFollowsTheSetting() {

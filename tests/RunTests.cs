@@ -1,4 +1,4 @@
-// Issue 7: the runs of the Minigame scene (J11 campaign, J12 endless) through its builder.
+// The runs of the Minigame scene (campaign and endless) through its builder.
 using System.IO;
 using System.Linq;
 using GooglePlayGames;

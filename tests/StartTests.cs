@@ -1,4 +1,4 @@
-// Issue 4: J1 Start through the first scene's builder (SplashScreen, PlayerPreferences, LanguageChanger).
+// The start through the first scene's builder (SplashScreen, PlayerPreferences, LanguageChanger).
 using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
