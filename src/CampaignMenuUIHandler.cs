@@ -61,11 +61,11 @@ public class CampaignMenuUIHandler : MonoBehaviour
         AudioHandler.ah.UpdateSounds();
         Debug.Log("NoAds: " + PlayerPreferences.pp.themes[6]);
         Debug.Log("+Shield: " + PlayerPreferences.pp.themes[5]+ " MaxLives: " + PlayerPreferences.pp.maxLives + " " + PlayerPreferences.pp.lives);
-        Debug.Log("AddShieldUpgrade: " + PlayerPreferences.pp.upgrades[7]);
-        Debug.Log("RegenTime: " + PlayerPreferences.pp.regenTimeLimit + " UpgradeNumber: " + PlayerPreferences.pp.upgrades[2]);
-        Debug.Log("ScanRange: " + PlayerPreferences.pp.upgrades[0]);
-        Debug.Log("Targets: " + PlayerPreferences.pp.upgrades[1]);
-        Debug.Log("NormalMissions: " + PlayerPreferences.pp.upgrades[6] + " HardMissions " + PlayerPreferences.pp.upgrades[8]);
+        Debug.Log("AddShieldUpgrade: " + PlayerPreferences.pp.upgrades[(int)E_UpgradeType.AddShield]);
+        Debug.Log("RegenTime: " + PlayerPreferences.pp.regenTimeLimit + " UpgradeNumber: " + PlayerPreferences.pp.upgrades[(int)E_UpgradeType.RegenerationSpeed]);
+        Debug.Log("ScanRange: " + PlayerPreferences.pp.upgrades[(int)E_UpgradeType.Range]);
+        Debug.Log("Targets: " + PlayerPreferences.pp.upgrades[(int)E_UpgradeType.TargetType]);
+        Debug.Log("NormalMissions: " + PlayerPreferences.pp.upgrades[(int)E_UpgradeType.MoreDifficultMissions] + " HardMissions " + PlayerPreferences.pp.upgrades[(int)E_UpgradeType.MoreDifficultMissionsHard]);
         
         
         endButton1.SetActive(false);

@@ -110,10 +110,10 @@ public class CampaignResultsUIHandler : MonoBehaviour
 	private void IsInTutorialMode() {
 
 		// Until the first mission succeeds, the generated mission list is replaced by one SMS
-		// mission at difficulty 3 and saved.
+		// mission at Tutorial difficulty and saved.
 		if(PlayerPreferences.pp.missionsSuccessful == 0) {
 			// Overwrite data if in TutorialMode
-			int[] gmd = new int [] { 3 };    
+			int[] gmd = new int [] { (int)E_MissionDifficulty.Tutorial };    
 			int[] gmt = new int [] { (int)E_MissionType.SMS };  
 			PlayerPreferences.pp.generatedMissionDifficulties = gmd;
 			PlayerPreferences.pp.generatedMissionTypes = gmt;

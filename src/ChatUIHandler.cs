@@ -31,8 +31,8 @@ public class ChatUIHandler : MonoBehaviour
     void Start()
     {
         AdHandler.ah.ShowBannerAd();
-        // Before the first mission ever played, one tutorial mission is set up: difficulty 0 and
-        // type 1.
+        // Before the first mission ever played, one tutorial mission is set up: an Easy SMS
+        // mission.
         if (PlayerPreferences.pp.missionsTotal == 0)
         {
             GenerateTutMission();
@@ -51,8 +51,8 @@ public class ChatUIHandler : MonoBehaviour
 
     void GenerateTutMission()
     {
-        int[] diffs = new int[1] { 0 };
-        int[] types = new int[] { 1 };
+        int[] diffs = new int[1] { (int)E_MissionDifficulty.Easy };
+        int[] types = new int[] { (int)E_MissionType.SMS };
         PlayerPreferences.pp.generatedMissionDifficulties = diffs;
         PlayerPreferences.pp.generatedMissionTypes = types;
         PlayerPreferences.pp.SaveData();

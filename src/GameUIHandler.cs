@@ -34,16 +34,16 @@ public class GameUIHandler : MonoBehaviour {
 			dm.gameObject.SetActive (true);
 		}
 
-		if (PlayerPreferences.pp.upgrades [3] > 0) {
-			int max = CampaignData.maxUpgrades [3];
-			int current = PlayerPreferences.pp.upgrades [3];
+		if (PlayerPreferences.pp.upgrades [(int)E_UpgradeType.GateRotationDecreaser] > 0) {
+			int max = CampaignData.maxUpgrades [(int)E_UpgradeType.GateRotationDecreaser];
+			int current = PlayerPreferences.pp.upgrades [(int)E_UpgradeType.GateRotationDecreaser];
 			GateRotDecreaseUI.transform.GetChild (1).GetComponent<Text> ().text = Mathf.Round (((float)current/(float)max)*100) + "%";
 		} else
 			GateRotDecreaseUI.SetActive (false);
 
-		if (PlayerPreferences.pp.upgrades [4] > 0) {
-			int max = CampaignData.maxUpgrades [4];
-			int current = PlayerPreferences.pp.upgrades [4];
+		if (PlayerPreferences.pp.upgrades [(int)E_UpgradeType.SpeedDecreaser] > 0) {
+			int max = CampaignData.maxUpgrades [(int)E_UpgradeType.SpeedDecreaser];
+			int current = PlayerPreferences.pp.upgrades [(int)E_UpgradeType.SpeedDecreaser];
 			SpeedDecreaseUI.transform.GetChild (1).GetComponent<Text> ().text = Mathf.Round (((float)current/(float)max)*100) + "%";
 		} else
 			SpeedDecreaseUI.SetActive (false);

@@ -260,17 +260,17 @@ public class MainMenuUIHandler : MonoBehaviour {
 		AudioHandler.ah.PlaySound(E_SoundType.Button);
 		PlayerPreferences.pp.endlessMode = false;
 		// Base regeneration time is 240 s per life, reduced below by 15 s per level of
-		// upgrades[2].
+		// RegenerationSpeed.
 		PlayerPreferences.pp.regenTimeLimit = 4*60f;
 	 	
-		// Owning theme 5 grants one extra life on top of the base 3 plus upgrades[7].
+		// Owning theme 5 grants one extra life on top of the base 3 plus the AddShield level.
 		if (PlayerPreferences.pp.themes[5])
 		{
-			PlayerPreferences.pp.maxLives = 4+PlayerPreferences.pp.upgrades[7];
+			PlayerPreferences.pp.maxLives = 4+PlayerPreferences.pp.upgrades[(int)E_UpgradeType.AddShield];
 		}
 		else
 		{
-			PlayerPreferences.pp.maxLives = 3+PlayerPreferences.pp.upgrades[7];
+			PlayerPreferences.pp.maxLives = 3+PlayerPreferences.pp.upgrades[(int)E_UpgradeType.AddShield];
 		}
 	
 		System.DateTime timeLogged = PlayerPreferences.pp.lastTimeLogged;
@@ -286,7 +286,7 @@ public class MainMenuUIHandler : MonoBehaviour {
 			AddHealthBasedOnTimeLoggedOff(seconds);
 		}
 		Debug.Log ("MaxLives: "+PlayerPreferences.pp.maxLives);
-		PlayerPreferences.pp.regenTimeLimit -= 15*PlayerPreferences.pp.upgrades[2];
+		PlayerPreferences.pp.regenTimeLimit -= 15*PlayerPreferences.pp.upgrades[(int)E_UpgradeType.RegenerationSpeed];
 		// A fresh save or no lives left restarts the campaign from the first conversation in the
 		// Chat scene.
 		if (PlayerPreferences.pp.missionsTotal==0 || PlayerPreferences.pp.lives<=0)

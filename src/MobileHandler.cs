@@ -275,11 +275,11 @@ public class MobileHandler : MonoBehaviour
                         else //Create them in the first time range
                         {
                             dif = E_MissionDifficulty.Easy;
-                            // Each level of upgrades[8] and upgrades[6] moves 6.6 points of the
-                            // 0..99 roll to Hard and Normal. Example: upgrades[8]=2, upgrades[6]=1
-                            // gives Normal for rolls 80.2..86.7 and Hard from 86.8 up.
-                            float probForNormal = (100f - PlayerPreferences.pp.upgrades[8] * 6.6f - PlayerPreferences.pp.upgrades[6] * 6.6f);
-                            float probForHard = (100f - PlayerPreferences.pp.upgrades[8] * 6.6f);
+                            // Each level of MoreDifficultMissionsHard and MoreDifficultMissions
+                            // moves 6.6 points of the 0..99 roll to Hard and Normal. Example:
+                            // levels 2 and 1 give Normal for rolls 80.2..86.7 and Hard from 86.8 up.
+                            float probForNormal = (100f - PlayerPreferences.pp.upgrades[(int)E_UpgradeType.MoreDifficultMissionsHard] * 6.6f - PlayerPreferences.pp.upgrades[(int)E_UpgradeType.MoreDifficultMissions] * 6.6f);
+                            float probForHard = (100f - PlayerPreferences.pp.upgrades[(int)E_UpgradeType.MoreDifficultMissionsHard] * 6.6f);
                             if (probForNormal <= missionDifficultyRand && missionDifficultyRand < probForHard)
                                 dif = E_MissionDifficulty.Normal;
                             else if (missionDifficultyRand >= probForHard)
@@ -363,14 +363,14 @@ public class MobileHandler : MonoBehaviour
                         if (missionTypeRand < 0)
                         {
                             types[i] = missionTempType;
-                            dif[i] = 0;
+                            dif[i] = (int)E_MissionDifficulty.Easy;
 
-                            float probForNormal = (100f - PlayerPreferences.pp.upgrades[8] * 6.6f - PlayerPreferences.pp.upgrades[6] * 6.6f);
-                            float probForHard = (100f - PlayerPreferences.pp.upgrades[8] * 6.6f);
+                            float probForNormal = (100f - PlayerPreferences.pp.upgrades[(int)E_UpgradeType.MoreDifficultMissionsHard] * 6.6f - PlayerPreferences.pp.upgrades[(int)E_UpgradeType.MoreDifficultMissions] * 6.6f);
+                            float probForHard = (100f - PlayerPreferences.pp.upgrades[(int)E_UpgradeType.MoreDifficultMissionsHard] * 6.6f);
                             if (probForNormal <= missionDifficultyRand && missionDifficultyRand < probForHard)
-                                dif[i] = 1;
+                                dif[i] = (int)E_MissionDifficulty.Normal;
                             else if (missionDifficultyRand >= probForHard)
-                                dif[i] = 2;
+                                dif[i] = (int)E_MissionDifficulty.Hard;
                             break;
                         }
                         missionTempType++;

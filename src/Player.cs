@@ -58,8 +58,8 @@ public class Player : MonoBehaviour {
 		}
 
 		//for testing purposes
-		Debug.Log("Speed: " + PlayerPreferences.pp.upgrades[4] + " Decrease: " + (PlayerPreferences.pp.upgrades[4] * 0.15f));
-		Debug.Log("GateRot: " + PlayerPreferences.pp.upgrades[3] + " Decrease: " + (PlayerPreferences.pp.upgrades[3] * CampaignData.obstacleRotSpeed));
+		Debug.Log("Speed: " + PlayerPreferences.pp.upgrades[(int)E_UpgradeType.SpeedDecreaser] + " Decrease: " + (PlayerPreferences.pp.upgrades[(int)E_UpgradeType.SpeedDecreaser] * 0.15f));
+		Debug.Log("GateRot: " + PlayerPreferences.pp.upgrades[(int)E_UpgradeType.GateRotationDecreaser] + " Decrease: " + (PlayerPreferences.pp.upgrades[(int)E_UpgradeType.GateRotationDecreaser] * CampaignData.obstacleRotSpeed));
 
 		pipeCount = CampaignData.GetMissionPipeCount();
 		velocity = CampaignData.GetSpeed();

@@ -342,8 +342,8 @@ public class PlayerPreferences : MonoBehaviour {
 		}
 		for (int i = 0; i < upgrades.Length; i++)
 			upgrades [i] = 0;
-		upgrades [0] = 1;
-		upgrades [1] = 1;
+		upgrades [(int)E_UpgradeType.Range] = 1;
+		upgrades [(int)E_UpgradeType.TargetType] = 1;
         numOfUpgrades = 0;
 		successfulStraight [6] = 0;
 		successfulTotal [6] = 0;

@@ -475,7 +475,7 @@ public class UpgradeUIHandler : MonoBehaviour
         {
             // BUNDLE
 
-            PlayerPreferences.pp.upgrades[0]++;
+            PlayerPreferences.pp.upgrades[ (int)E_UpgradeType.Range]++;
             PlayerPreferences.pp.numberOfMissions++;
 
             if (num == 0)           // TOUCH DOWN
@@ -563,7 +563,7 @@ public class UpgradeUIHandler : MonoBehaviour
                 break;
             case E_UpgradeType.TargetType:
                 // Unlock next Target Type
-                PlayerPreferences.pp.targetUnlocked[PlayerPreferences.pp.upgrades[1] - 1] = true;
+                PlayerPreferences.pp.targetUnlocked[PlayerPreferences.pp.upgrades[ (int)E_UpgradeType.TargetType] - 1] = true;
                 HidePercentageTextAndCenterImage();
 
                 break;

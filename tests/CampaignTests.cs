@@ -35,7 +35,7 @@ public class CampaignTests {
 	[Fact]
 	public void CampaignSelectedRegainsLivesForTimeAwayThenPicksTheScene() {
 		MainMenuUIHandler menu = Menu(5);
-		(pp.lives, pp.themes[5], pp.upgrades[7], pp.upgrades[2]) = (1, true, 1, 2);
+		(pp.lives, pp.themes[5], pp.upgrades[(int)E_UpgradeType.AddShield], pp.upgrades[(int)E_UpgradeType.RegenerationSpeed]) = (1, true, 1, 2);
 		pp.lastTimeLogged = DateTime.Now.AddSeconds(-500);
 		menu.CampaignSelected();
 		Assert.Equal((5, 3, 210f), (pp.maxLives, pp.lives, pp.regenTimeLimit));
@@ -150,7 +150,7 @@ public class CampaignTests {
 			Assert.True(types.Min() >= 1);
 		}
 		Assert.All(Roll(mobile).difs, d => Assert.Equal(0, d));
-		(pp.upgrades[6], pp.upgrades[8]) = (5, 5);
+		(pp.upgrades[(int)E_UpgradeType.MoreDifficultMissions], pp.upgrades[(int)E_UpgradeType.MoreDifficultMissionsHard]) = (5, 5);
 		Assert.Equal(new[] { 0, 1, 2 }, Roll(mobile).difs.Distinct().OrderBy(d => d));
 	}
 

@@ -150,7 +150,7 @@ public class ResultsTests {
 		Engine.Frame(0.1f);
 		Assert.Equal("Menu_Campaign", Scene);
 		pp.LoadData();
-		Assert.Equal((1, 2, 2), (pp.numOfUpgrades, pp.upgrades[0], pp.numberOfMissions));
+		Assert.Equal((1, 2, 2), (pp.numOfUpgrades, pp.upgrades[(int)E_UpgradeType.Range], pp.numberOfMissions));
 	}
 
 	[Fact]
@@ -202,7 +202,7 @@ public class ResultsTests {
 		Engine.Run(2f);
 		up.fileGO2.GetComponent<Button>().onClick.Invoke();
 		pp.LoadData();
-		Assert.Equal((4, 4, 2, 3, 2), (pp.maxLives, pp.lives, pp.upgrades[0], pp.upgrades[(int)E_UpgradeType.GateRotationDecreaser], pp.numberOfMissions));
+		Assert.Equal((4, 4, 2, 3, 2), (pp.maxLives, pp.lives, pp.upgrades[(int)E_UpgradeType.Range], pp.upgrades[(int)E_UpgradeType.GateRotationDecreaser], pp.numberOfMissions));
 		Assert.Equal(1, pp.upgrades[(int)E_UpgradeType.AddShield]);
 		Engine.Run(4f);
 		Assert.Equal(("100%", 1f), (up.upgradePercentage.text, up.upgradeCircleFG.fillAmount));

@@ -26,7 +26,7 @@ public class StartTests {
 		PlayerPreferences pp = PlayerPreferences.pp;
 		foreach (string f in new[] { "breacher.dat", "breacher2.dat", "breacher3.dat" })
 			Assert.True(File.Exists(Path.Combine(save, f)));
-		Assert.Equal((3, 3, 1, 1, 1, 0), (pp.maxLives, pp.lives, pp.rank, pp.upgrades[0], pp.upgrades[1], pp.curLanguageID));
+		Assert.Equal((3, 3, 1, 1, 1, 0), (pp.maxLives, pp.lives, pp.rank, pp.upgrades[(int)E_UpgradeType.Range], pp.upgrades[(int)E_UpgradeType.TargetType], pp.curLanguageID));
 		Assert.True(pp.targetUnlocked[0]);
 		Assert.True((System.DateTime.Now - pp.lastTimeLogged).TotalMinutes < 1);
 		Assert.Equal("WARNING", Title(splash));
