@@ -144,7 +144,7 @@ public class AchievementItem : MonoBehaviour {
         {
             transform.GetChild(1).GetChild(1).GetComponent<Text>().text = PlayerPreferences.pp.GetRank(curRank);
             transform.GetChild(1).GetChild(2).GetComponent<Text>().text = PlayerPreferences.pp.GetRank(curRank + 1);
-            SetBarFill(transform.GetChild(1).GetComponent<RectTransform>(), (float)(PlayerPreferences.pp.dataCollected - CampaignData.rankMilestones[curRank - 1]) / (float)(CampaignData.rankMilestones[curRank] - CampaignData.rankMilestones[curRank - 1]));
+            SetBarFill(transform.GetChild(1).GetComponent<RectTransform>(), (float)(PlayerPreferences.pp.dataCollected - CampaignData.rankMilestones[curRank - 1]) / (CampaignData.rankMilestones[curRank] - CampaignData.rankMilestones[curRank - 1]));
         }
         else
         {
@@ -174,7 +174,7 @@ public class AchievementItem : MonoBehaviour {
 
         transform.GetChild(3).GetChild(1).GetComponent<Image>().fillAmount = SetCircleFill(curUpg, maxUpg);
         // Example: 3 of 5 upgrades gives 60%.
-        transform.GetChild(2).GetComponent<Text>().text = Mathf.Round((float)curUpg / (float)maxUpg * 100f) + "%";
+        transform.GetChild(2).GetComponent<Text>().text = Mathf.Round((float)curUpg / maxUpg * 100f) + "%";
     }
 
     void SetupNextUpgrade (E_MissionType mt)
@@ -246,7 +246,7 @@ public class AchievementItem : MonoBehaviour {
                 // Value 1 sits at x 25 and each further mission adds 50, matching the bar's
                 // 50-unit fill step.
                 dotCopy.GetComponent<RectTransform>().anchoredPosition = new Vector2(25 + ((dot - 1) * 50), 0);
-                dotCopy.transform.GetChild(0).GetComponent<Text>().text = dot + string.Empty; ;
+                dotCopy.transform.GetChild(0).GetComponent<Text>().text = dot + string.Empty;
                 dotCopy.GetComponent<RectTransform>().localScale = new Vector2(1, 1);
 
                 if (missionsPlayed >= dot)
@@ -327,7 +327,7 @@ public class AchievementItem : MonoBehaviour {
             // The first dot is filled when missionsPlayed % 9 is 0, 5, 6, 7 or 8.
             if ((missionsPlayed + 4) % 9 < 5)
             {
-                dotCopy.GetComponent<Image>().color = PlayerPreferences.pp.themeColor; ;
+                dotCopy.GetComponent<Image>().color = PlayerPreferences.pp.themeColor;
             }
             else
             {
@@ -377,7 +377,7 @@ public class AchievementItem : MonoBehaviour {
     /// </summary>
     float SetCircleFill(int cur, int max)
     {
-        return (float)cur / (float)max;
+        return (float)cur / max;
     }
 
     /// <summary>

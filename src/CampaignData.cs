@@ -546,7 +546,7 @@ public static class CampaignData
                 resSpeed += 0.3f;
                 break;
             case E_MissionType.HVT:
-                resSpeed += 0.5f + ((float)PlayerPreferences.pp.successfulTotal[6] * 0.1f) / 2;
+                resSpeed += 0.5f + (PlayerPreferences.pp.successfulTotal[6] * 0.1f) / 2;
                 break;
         }
 

@@ -93,7 +93,7 @@ public class CampaignResultsUIHandler : MonoBehaviour
 			int upgr = PlayerPreferences.pp.upgrades[(int)E_UpgradeType.DataMultiplier];
 			// Shows rootkit progress as a rounded percentage, for example 3 of 5 upgrades gives
 			// 60%.
-			rootKitUI.transform.GetChild(0).GetComponent<Text>().text = Mathf.Round(((float)upgr / (float)maxUp) * 100f) + "%";
+			rootKitUI.transform.GetChild(0).GetComponent<Text>().text = Mathf.Round(((float)upgr / maxUp) * 100f) + "%";
 		} else {
 			rootKitUI.SetActive(false);
 		}
@@ -308,7 +308,7 @@ public class CampaignResultsUIHandler : MonoBehaviour
 		float sliderSizeBegining = slider.sizeDelta.x;
 		// Bar width is the fraction of the way from the previous milestone to the next, scaled to
 		// 470. Ranks start at 1, so rank - 1 is the previous milestone.
-		float sliderSizeEnd = (((float)PlayerPreferences.pp.dataCollected - prevRank) / (float)(CampaignData.rankMilestones[PlayerPreferences.pp.rank] - prevRank)) * 470f;
+		float sliderSizeEnd = ((PlayerPreferences.pp.dataCollected - prevRank) / (CampaignData.rankMilestones[PlayerPreferences.pp.rank] - prevRank)) * 470f;
 		if(PlayerPreferences.pp.rank >= 10) {
 			sliderSizeEnd = 470f;
 		}
@@ -534,7 +534,7 @@ public class CampaignResultsUIHandler : MonoBehaviour
 	/// Rank 10 and above never rank up.
 	/// </summary>
 	private bool IsRankUp() {
-		int rank = (int)PlayerPreferences.pp.rank;
+		int rank = PlayerPreferences.pp.rank;
 		if(rank >= 10) {
 			return false;
 		}

@@ -37,14 +37,14 @@ public class GameUIHandler : MonoBehaviour {
 		if (PlayerPreferences.pp.upgrades [(int)E_UpgradeType.GateRotationDecreaser] > 0) {
 			int max = CampaignData.maxUpgrades [(int)E_UpgradeType.GateRotationDecreaser];
 			int current = PlayerPreferences.pp.upgrades [(int)E_UpgradeType.GateRotationDecreaser];
-			GateRotDecreaseUI.transform.GetChild (1).GetComponent<Text> ().text = Mathf.Round (((float)current/(float)max)*100) + "%";
+			GateRotDecreaseUI.transform.GetChild (1).GetComponent<Text> ().text = Mathf.Round (((float)current/max)*100) + "%";
 		} else
 			GateRotDecreaseUI.SetActive (false);
 
 		if (PlayerPreferences.pp.upgrades [(int)E_UpgradeType.SpeedDecreaser] > 0) {
 			int max = CampaignData.maxUpgrades [(int)E_UpgradeType.SpeedDecreaser];
 			int current = PlayerPreferences.pp.upgrades [(int)E_UpgradeType.SpeedDecreaser];
-			SpeedDecreaseUI.transform.GetChild (1).GetComponent<Text> ().text = Mathf.Round (((float)current/(float)max)*100) + "%";
+			SpeedDecreaseUI.transform.GetChild (1).GetComponent<Text> ().text = Mathf.Round (((float)current/max)*100) + "%";
 		} else
 			SpeedDecreaseUI.SetActive (false);
 

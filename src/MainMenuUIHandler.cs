@@ -133,8 +133,7 @@ public class MainMenuUIHandler : MonoBehaviour {
 	
 	private void GetRankText()
 	{
-		string rankString = PlayerPreferences.pp.GetRank(PlayerPreferences.pp.rank);
-		rankText.text = rankString;
+		rankText.text = PlayerPreferences.pp.GetRank(PlayerPreferences.pp.rank);
 	}
 	
 	private void HideMenus()
@@ -575,7 +574,7 @@ public class MainMenuUIHandler : MonoBehaviour {
 					int rank = scores[j].rank;
 					long score = scores[j].value;
 					msg+=userName+"\n";
-					GameObject item = Instantiate(leaderboardItem,new Vector3(0,0,0),Quaternion.identity) as GameObject;
+					GameObject item = Instantiate(leaderboardItem,new Vector3(0,0,0),Quaternion.identity);
 					// Scale is reset after reparenting, which may otherwise inherit a different
 					// scale.
 					item.transform.parent = lbParent;

@@ -18,7 +18,7 @@ public class PipeCurved : Pipe
 
     public override void AlignWith(Pipe pipe) {
         // After a straight pipe, the roll is a whole number of ring segments.
-        relativeRotation = Random.Range(0, pipeSegmentCount) * 360f / pipeSegmentCount; ;
+        relativeRotation = Random.Range(0, pipeSegmentCount) * 360f / pipeSegmentCount;
 
         if (pipe.pipeType == E_PipeType.Curved)
         {

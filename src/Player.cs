@@ -194,9 +194,7 @@ public class Player : MonoBehaviour {
 				float magnitude = Mathf.Sqrt(temp.y * temp.y + temp.z * temp.z);
 				temp.x = 0;
 				if(magnitude > radius){
-					var normalized = temp;
-					normalized.Normalize();
-					temp = normalized;
+					temp.Normalize();
 					temp = temp * radius;
 				}
 

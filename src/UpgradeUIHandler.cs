@@ -160,8 +160,6 @@ public class UpgradeUIHandler : MonoBehaviour
 
     void SetupBundleUpgrade(int up, E_UpgradeType ut)
     {
-        E_UpgradeType upgrade = ut;
-
         if (up == 0)            // 1st UP
         {
             choosableUpgrades[0] = ut;
@@ -425,22 +423,19 @@ public class UpgradeUIHandler : MonoBehaviour
 
     void SetupUpgrade(int up, E_UpgradeType ut)
     {
-        E_UpgradeType upgrade = ut;
-
-
         if (up == 0)            // 1st UP
         {
             choosableUpgrades[0] = ut;
 
-            fileGO.GetComponent<UpgradeItem>().SetupUpgrade(GetImage(upgrade, 9, false),
-                GetName(upgrade), GetVersion(upgrade), GetDescription(upgrade));
+            fileGO.GetComponent<UpgradeItem>().SetupUpgrade(GetImage(ut, 9, false),
+                GetName(ut), GetVersion(ut), GetDescription(ut));
         }
         else // 2nd UP
         {
             choosableUpgrades[1] = ut;
 
-            fileGO2.GetComponent<UpgradeItem>().SetupUpgrade(GetImage(upgrade, 9, false),
-                GetName(upgrade), GetVersion(upgrade), GetDescription(upgrade));
+            fileGO2.GetComponent<UpgradeItem>().SetupUpgrade(GetImage(ut, 9, false),
+                GetName(ut), GetVersion(ut), GetDescription(ut));
         }
     }
 
@@ -756,8 +751,7 @@ public class UpgradeUIHandler : MonoBehaviour
     {
         // Shows the version that would follow the upgrade, so it has to be built before
         // AddChosenUpgrade increases the level. Example: a level of 2 shows "3.0".
-        string s = LanguageManager.Instance.GetText("UP_VERSION") + " " + (PlayerPreferences.pp.upgrades[ (int)update] + 1) + ".0";
-        return s;
+        return LanguageManager.Instance.GetText("UP_VERSION") + " " + (PlayerPreferences.pp.upgrades[ (int)update] + 1) + ".0";
     }
 
     string GetDescription(E_UpgradeType update)

@@ -43,7 +43,7 @@ public class UploadMeter : MonoBehaviour {
 		long nextRank = CampaignData.rankMilestones[PlayerPreferences.pp.rank];
 		// Fraction of the way between the current and next milestone, scaled to 470 and capped
 		// there.
-		float length = (float)(start - currRank) / (float)(nextRank - currRank) * 470f;
+		float length = (float)(start - currRank) / (nextRank - currRank) * 470f;
 		if(length > 470f) {
 			length = 470f;
 		}
