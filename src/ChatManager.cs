@@ -11,7 +11,7 @@ public class ChatManager : MonoBehaviour
 	public ChatDB chatDatabase;
     private Sprite textbox;
     private Sprite textboxReply;
-    private float horizontalDist;
+    private float verticalDist;
     
 
     private void Start()
@@ -47,7 +47,7 @@ public class ChatManager : MonoBehaviour
             curMsg.message = LanguageManager.Instance.GetText(convKey + (i+1));
             // Remembers the total height before spawning, so the scroll moves up by exactly the
             // new bubble's height.
-            float distOld = horizontalDist;
+            float distOld = verticalDist;
             if (curMsg.reply)
             {
                 SpawnBubble(curMsg.message, true, textboxReply);
@@ -59,7 +59,7 @@ public class ChatManager : MonoBehaviour
 
             float curTime = 0;
             Vector2 curPos = parent.anchoredPosition;
-            Vector2 desPos = curPos + new Vector2(0, horizontalDist - distOld);
+            Vector2 desPos = curPos + new Vector2(0, verticalDist - distOld);
             AudioHandler.ah.PlaySound(E_SoundType.Bubble);
             // Eases the content up over about 0.2 s (deltaTime × 5), then snaps to the end so it
             // lands exactly.
@@ -87,10 +87,10 @@ public class ChatManager : MonoBehaviour
         bub.transform.SetParent(parent.transform);
         RectTransform bubRT = bub.GetComponent<RectTransform>();
         // Each bubble goes below all earlier ones, at the running total height.
-        bubRT.anchoredPosition = Vector2.zero - new Vector2(0, horizontalDist);
+        bubRT.anchoredPosition = Vector2.zero - new Vector2(0, verticalDist);
         // SetParent can change the scale, so it is reset to 1 afterwards.
         bubRT.localScale = Vector3.one;
-        horizontalDist += bub.GetComponent<ChatBubble>().SetBubble(text, reply, img);
+        verticalDist += bub.GetComponent<ChatBubble>().SetBubble(text, reply, img);
     }
 
 
